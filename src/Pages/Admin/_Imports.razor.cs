@@ -1,0 +1,11 @@
+using Microsoft.AspNetCore.Components;
+using VelraTo.Client.Shared;
+
+namespace VelraTo.Client.Pages.Admin
+{
+    [LayoutAttribute(typeof(StaffLayout))]
+    public class _Imports
+    {
+
+    }//class
+}//namespace
