@@ -18,7 +18,6 @@ using MitaLix.ClockWorksClientPortal.Client.Service.Common.User;
 using MitaLix.ClockWorksClientPortal.Client.Service.Customer;
 using MitaLix.ClockWorksClientPortal.Client.Service.Staff.CustomerLicensing;
 using MitaLix.ClockWorksClientPortal.Client.Service.Staff.UserAccount;
-using MitaLix.ClockWorksClientPortal.Entity.Common.AppData;
 using MitaLix.ClockWorksClientPortal.Client.Blazor;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using System.IdentityModel.Tokens.Jwt;
@@ -40,6 +39,24 @@ namespace VelraTo.Client
         public static async Task Main(string[] args)
         {
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
+            AddServices(builder.Services);
+
+            JwtPayload payload = new JwtPayload();
+
+            builder.RootComponents.Add<App>("app");
+
+
+            builder.Services.AddSingleton(new HttpClient { BaseAddress = new Uri(builder.HostEnvironment.BaseAddress) });
+
+            await builder.Build().RunAsync();
+        }
+
+        /// <summary>
+        /// Registers every service but the HttpClient, whose address depends on where the app runs.
+        /// </summary>
+        public static void AddServices(IServiceCollection services)
+        {
+            var builder = new { Services = services };
             builder.Services.AddOptions();
             builder.Services.AddBlazoredLocalStorage();
             builder.Services.AddAuthorizationCore();
@@ -126,16 +143,6 @@ namespace VelraTo.Client
                           .RequireClaim(GRANT_TYPE, ACCESS_TOKEN_MFA_ONLY, ACCESS_TOKEN_PASSWORDCHANGE_ONLY)
                           .Build());
             });
-
-
-            JwtPayload payload = new JwtPayload();
-
-            builder.RootComponents.Add<App>("app");
-
-
-            builder.Services.AddSingleton(new HttpClient { BaseAddress = new Uri(builder.HostEnvironment.BaseAddress) });
-
-            await builder.Build().RunAsync();
         }
     }
 }

@@ -68,7 +68,7 @@ namespace VelraTo.Client.Shared
 
             // Encoding keeps the return address's own query out of the login query, for example
             // "?a=1&b=2" becomes "%3Fa%3D1%26b%3D2".
-            return loginPath + "?redirectUri=" + WebUtility.UrlEncode(Navigation.Uri);
+            return loginPath + "?redirectUri=" + WebUtility.UrlEncode(navUri);
         }
 
     }

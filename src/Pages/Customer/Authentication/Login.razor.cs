@@ -54,8 +54,8 @@ namespace VelraTo.Client.Pages.Customer.Authentication
             }));
             builder.AddAttribute(12, "Terms", (RenderFragment)(termsBuilder =>
             {
-                termsBuilder.AddMarkupContent(13, "<a style=\"color:white;\" class=\"btn btn-link footer-link\" role=\"button\" target=\"_blank\" title=\"Terms of use (opens in new window)\" href=\"/user/auth/termsofuse\">Terms of use</a>");
-                termsBuilder.AddMarkupContent(14, "<a style=\"color:white;\" class=\"btn btn-link footer-link\" role=\"button\" target=\"_blank\" title=\"Privacy policy (opens in new window)\" href=\"/user/auth/privacypolicy\">Privacy Policy</a>");
+                termsBuilder.AddMarkupContent(13, "<a style=\"color:white;\" class=\"btn btn-link footer-link\" role=\"button\" target=\"_blank\" title=\"Terms of use (opens in new window)\" href=\"/user/policy/terms\">Terms of use</a>");
+                termsBuilder.AddMarkupContent(14, "<a style=\"color:white;\" class=\"btn btn-link footer-link\" role=\"button\" target=\"_blank\" title=\"Privacy policy (opens in new window)\" href=\"/user/policy/privacy\">Privacy Policy</a>");
             }));
             builder.CloseComponent();
         }

@@ -1,0 +1,8 @@
+using MitaLix.ClockWorksClientPortal.Client.IService.Common.Authentication;
+
+namespace MitaLix.ClockWorksClientPortal.Client.Service.Common.Authentication
+{
+    public class MfaAuthenticationService : IMfaAuthenticationService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Customer.UserAccount
+{
+    public enum eCreateUserAccountRequestFailResultModel
+    {
+        None,
+        ApiCallToGetUserByEmailReturnedException,
+        UserAccountAlreadyExists,
+        EmailSuffixNotRecognized
+    }
+}
