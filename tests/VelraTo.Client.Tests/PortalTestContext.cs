@@ -8,6 +8,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.JSInterop.Infrastructure;
 using MitaLix.ClockWorksClientPortal.Client.IService.Common.Authentication;
+using MitaLix.ClockWorksClientPortal.Entity.Common.Authentication;
 
 namespace VelraTo.Client.Tests;
 
@@ -45,7 +46,7 @@ public class PortalTestContext : BunitContext
 
     public PortalStore Store => Api.Services.GetRequiredService<PortalStore>();
 
-    public Task SignInAsync(string email, string password) =>
+    public Task<LoginResultModel> SignInAsync(string email, string password) =>
         Services.GetRequiredService<IAuthenticationService>().LoginAsync(email, password);
 
     public async Task<System.Security.Claims.ClaimsPrincipal> UserAsync() =>
