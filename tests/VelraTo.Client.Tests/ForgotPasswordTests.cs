@@ -7,7 +7,7 @@ namespace VelraTo.Client.Tests;
 public class ForgotPasswordTests : PortalTestContext
 {
     /// <summary>
-    /// Asks for the staff user's code, then submits the code that the function picks with a new password.
+    /// Asks for the staff user's code, then submits the code that chooseCode makes of it, with a new password.
     /// </summary>
     private IRenderedComponent<ForgotPassword> ResetWith(Func<string, string> chooseCode)
     {
