@@ -88,13 +88,11 @@ app.MapPost("api/useraccountrequests", (CreateAccountRequestModel req, HttpReque
     if (store.FindUser(req.Email) != null)
         return Failed(eCreateUserAccountRequestFailResultModel.UserAccountAlreadyExists);
 
-    var model = new CreateAccountRequestFromUrlModel
-    {
-        Email = req.Email.Trim(), FirstName = req.FirstName, LastName = req.LastName, Department = req.Department,
-        SchoolId = req.SchoolId, JobTitle = req.JobTitle, RedirectUri = req.RedirectUri,
-        HashedPassword = PortalStore.HashPassword(req.Password),
-        SignUpForNewsletter = req.SignUpForNewsletter, IAgreeToTermsAndPrivacy = req.IAgreeToTermsAndPrivacy
-    };
+    // Only the password's hash is kept.
+    CreateAccountRequestFromUrlModel model = req;
+    model.Email = req.Email.Trim();
+    model.HashedPassword = PortalStore.HashPassword(req.Password);
+    req.Password = null;
     if (settings.Schools.Any(s => s.EmailSuffixes.Any(suffix => model.Email.EndsWith("@" + suffix, StringComparison.OrdinalIgnoreCase))))
         return StartRequest(model, request, store, settings, outbox);
 

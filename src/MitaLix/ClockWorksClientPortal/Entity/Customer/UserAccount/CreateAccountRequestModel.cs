@@ -1,19 +1,11 @@
 namespace MitaLix.ClockWorksClientPortal.Entity.Customer.UserAccount
 {
     /// <summary>
-    /// An account request made with the form; the password is as the user typed it.
+    /// An account request made with the form: the password is as the user typed it, and the
+    /// back end keeps only its hash.
     /// </summary>
-    public class CreateAccountRequestModel
+    public class CreateAccountRequestModel : CreateAccountRequestFromUrlModel
     {
-        public string Email { get; set; }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string Department { get; set; }
-        public int SchoolId { get; set; }
-        public string JobTitle { get; set; }
-        public string RedirectUri { get; set; }
         public string Password { get; set; }
-        public bool SignUpForNewsletter { get; set; }
-        public bool IAgreeToTermsAndPrivacy { get; set; }
     }
 }
