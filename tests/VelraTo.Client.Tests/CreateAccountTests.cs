@@ -6,10 +6,16 @@ namespace VelraTo.Client.Tests;
 
 public class CreateAccountTests : PortalTestContext
 {
-    private IRenderedComponent<CreateAccount> SubmitForm(string email, string confirmPassword = "Ann-Pass1")
+    private IRenderedComponent<CreateAccount> RenderForm()
     {
         var cut = Render<CreateAccount>();
         cut.WaitForAssertion(() => cut.Find("#school option[value='1']"), Wait);
+        return cut;
+    }
+
+    private IRenderedComponent<CreateAccount> SubmitForm(string email, string confirmPassword = "Ann-Pass1")
+    {
+        var cut = RenderForm();
         var fields = new (string, object)[]
         {
             ("email", email), ("firstname", "Ann"), ("lastname", "Lee"), ("school", "1"), ("department", "Math"),
@@ -66,12 +72,12 @@ public class CreateAccountTests : PortalTestContext
     [Fact]
     public void MissingFieldOrUnequalPasswordsGiveAMessageAndNoRequest()
     {
-        var empty = Render<CreateAccount>();
+        var empty = RenderForm();
         empty.Find("form").Submit();
-        Assert.Contains("Please fill in every field.", empty.Find(".alert-danger").TextContent);
+        empty.WaitForAssertion(() => Assert.Contains("Please fill in every field.", empty.Find(".alert-danger").TextContent), Wait);
 
         var unequal = SubmitForm("ann@northfield.edu", confirmPassword: "other");
-        Assert.Contains("do not match", unequal.Find(".alert-danger").TextContent);
+        unequal.WaitForAssertion(() => Assert.Contains("do not match", unequal.Find(".alert-danger").TextContent), Wait);
         Assert.Empty(Directory.GetFiles(OutboxFolder));
     }
 }

@@ -1,4 +1,6 @@
+using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using Bunit;
 using MitaLix.ClockWorksClientPortal.Client.IService.Customer.UserAccount;
 using MitaLix.ClockWorksClientPortal.Entity.Customer.UserAccount;
@@ -59,7 +61,7 @@ public class InvitationAndVerificationTests : PortalTestContext
 
         cut.WaitForAssertion(() => Assert.Contains("Your account already exists", cut.Markup), Wait);
         cut.Find("button").Click();
-        Assert.Equal("http://localhost/user/auth/login?redirectUri=", Nav.Uri);
+        WaitFor(() => Assert.Equal("http://localhost/user/auth/login?redirectUri=", Nav.Uri));
     }
 
     [Fact]
@@ -86,5 +88,18 @@ public class InvitationAndVerificationTests : PortalTestContext
         cut.WaitForAssertion(() => Assert.Contains("re-sent", cut.Find(".alert-success").TextContent), Wait);
         Assert.Equal(2, Emails(DanEmail).Length);
         Assert.False((await SignInAsync(DanEmail, DanPassword)).IsSuccess);
+    }
+
+    [Fact]
+    public async Task LinkOlderThanADayFails()
+    {
+        string link = await OpenVerificationLinkAsync();
+        string uid = Regex.Match(link, "uid=([^&]+)").Groups[1].Value;
+        string dt = DateTime.UtcNow.AddHours(-25).ToString("yyyyMMddHHmmss");
+        string hash = Convert.ToHexStringLower(HMACSHA256.HashData(
+            Encoding.UTF8.GetBytes("stand-in verification-link key: change it for any real use"), Encoding.UTF8.GetBytes($"{uid}|{dt}")));
+        Nav.NavigateTo($"/user/auth/createaccountemaildest?hash={hash}&uid={uid}&dt={dt}");
+
+        RenderDestination("#emailVerifyFailed");
     }
 }

@@ -1,4 +1,7 @@
 using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using MitaLix.ClockWorksClientPortal.Client.IService.Common.LocalStorage;
+using MitaLix.ClockWorksClientPortal.Client.Service.Common.Authentication;
 using VelraTo.Client.Pages.Customer.Authentication;
 
 namespace VelraTo.Client.Tests;
@@ -41,6 +44,17 @@ public class SignInTests : PortalTestContext
         Render<Logout>();
 
         WaitFor(() => Assert.EndsWith("/?logout=1", Nav.Uri));
+        Assert.False((await UserAsync()).Identity.IsAuthenticated);
+        Assert.Empty(LocalStorage);
+    }
+
+    [Fact]
+    public async Task ExpiredTokenCountsAsSignedOutAndIsRemoved()
+    {
+        var storage = Services.GetRequiredService<ILocalStorageTimeSensitiveService>();
+        await SignInAsync(StaffEmail, StaffPassword);
+        await storage.SetItemAsync(JwtAuthenticationStateProvider.TokenStorageKey, "token", DateTime.UtcNow.AddSeconds(-1));
+
         Assert.False((await UserAsync()).Identity.IsAuthenticated);
         Assert.Empty(LocalStorage);
     }
