@@ -127,9 +127,9 @@ app.MapPost("api/useraccountrequests/{id:guid}/resend", (Guid id, ResendRequest 
 app.MapPost("api/useraccounts", (CreateUserAccountRequest req, PortalStore store, PortalSettings settings) =>
 {
     var hash = req.HashContext;
-    bool madeAt = DateTime.TryParseExact(hash?.HashDateStr, "yyyyMMddHHmmss", CultureInfo.InvariantCulture,
+    bool hasDate = DateTime.TryParseExact(hash?.HashDateStr, "yyyyMMddHHmmss", CultureInfo.InvariantCulture,
         DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var made);
-    if (hash == null || hash.HashId != req.UserAccountRequestId.ToString() || !madeAt
+    if (hash == null || hash.HashId != req.UserAccountRequestId.ToString() || !hasDate
         || !PortalStore.SameText(PortalStore.Sign($"{hash.HashId}|{hash.HashDateStr}", settings.VerificationKey), hash.Hash)
         || DateTime.UtcNow - made > TimeSpan.FromHours(24)
         || !store.Requests.TryGetValue(req.UserAccountRequestId, out var accountRequest) || accountRequest.Used
