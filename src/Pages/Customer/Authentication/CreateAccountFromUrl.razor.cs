@@ -150,7 +150,11 @@ namespace VelraTo.Client.Pages.Customer.Authentication
         private async void BtnCreateAccountClick()
         {
             // navigate to the create account email destination page
-            var resp = await userAccountRequestService.CreateUserAccountRequestFromUrlAsync(_req);
+            // A call that throws, such as on a network failure, gets the general message below
+            // instead of ending the app from this async void handler.
+            CreateUserAccountRequestResultModel resp;
+            try { resp = await userAccountRequestService.CreateUserAccountRequestFromUrlAsync(_req); }
+            catch (Exception) { resp = new CreateUserAccountRequestResultModel(); }
 
             // On success the next page gets the request id in the path and the redirect URI in the
             // query string; a null RedirectUri becomes an empty parameter.

@@ -187,7 +187,15 @@ namespace VelraTo.Client.Pages.Customer.Authentication
             // The redirect URI is passed already URL-encoded, so the service receives the encoded
             // form. The result is not checked, so the confirmation message always follows once the
             // call returns.
-            await userAccountRequestService.ResendCreateUserAccountEmailVerificationNotificationAsync(userAccountRequestId.Value, redirectUrlParam);
+            // A call that throws, such as on a network failure, shows an error instead of ending the
+            // app from this async void handler.
+            try { await userAccountRequestService.ResendCreateUserAccountEmailVerificationNotificationAsync(userAccountRequestId.Value, redirectUrlParam); }
+            catch (Exception)
+            {
+                _errorMessage = "There was a problem and we were not able to re-send your verification email.  Please try again.";
+                StateHasChanged();
+                return;
+            }
 
             _infoMessage = "Your verification email has been re-sent.  Please check your inbox.";
             StateHasChanged();

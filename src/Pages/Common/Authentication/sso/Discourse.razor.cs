@@ -25,6 +25,8 @@ namespace VelraTo.Client.Pages.Common.Authentication.sso
         [Inject]
         private AuthenticationStateProvider authStateProvider { get; set; }
 
+        private bool _ssoFailed = false;
+
         //
         // Methods
         //
@@ -46,6 +48,8 @@ namespace VelraTo.Client.Pages.Common.Authentication.sso
                 if(result.IsSuccess){
                     // Redirect user to location which will authenticate user with Discourse.
                     navManager.NavigateTo(result.DiscourseSSOUrl,false); /* This redirects the user to the 3rd party website */
+                }else{
+                    _ssoFailed = true; /* Shows the error message in Discourse.razor */
                 }
             }else{
                 // Redirect the user to the login page first, we will then kindly redirect the user back to this page after login.
