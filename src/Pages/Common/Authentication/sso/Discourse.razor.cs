@@ -41,8 +41,8 @@ namespace VelraTo.Client.Pages.Common.Authentication.sso
             //
             // Check to see if user is logged in.
             //
-            var authSate = await authStateProvider.GetAuthenticationStateAsync();
-            var user = authSate.User;
+            var authState = await authStateProvider.GetAuthenticationStateAsync();
+            var user = authState.User;
             if(user.Identity.IsAuthenticated){
                 var result = await discourseSSOService.TryAuthenticate(payload,sig); /* This calls our service we wrote to decode authentication */
                 if(result.IsSuccess){
