@@ -20,7 +20,6 @@ using MitaLix.ClockWorksClientPortal.Client.Service.Staff.CustomerLicensing;
 using MitaLix.ClockWorksClientPortal.Client.Service.Staff.UserAccount;
 using MitaLix.ClockWorksClientPortal.Client.Blazor;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
-using System.IdentityModel.Tokens.Jwt;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using Blazored.Modal;
@@ -40,8 +39,6 @@ namespace VelraTo.Client
         {
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
             AddServices(builder.Services);
-
-            JwtPayload payload = new JwtPayload();
 
             builder.RootComponents.Add<App>("app");
 
@@ -69,7 +66,7 @@ namespace VelraTo.Client
                 TypeNameHandling = TypeNameHandling.Auto
             };
 
-            //Serialize Enums from their names, not their ordinal values, so that we can add new Enum Values safed
+            //Serialize Enums from their names, not their ordinal values, so that we can add new Enum Values safely
             _jsonSerializerSettings.Converters.Add(new StringEnumConverter()
             {
                 AllowIntegerValues = true,
@@ -100,7 +97,7 @@ namespace VelraTo.Client
 
             builder.Services.AddBlazoredModal();
 
-            //Make sure we can see when tokens need MFA or nees a password change
+            //Make sure we can see when tokens need MFA or need a password change
             builder.Services.AddAuthorizationCore(options =>
             {
                 var GRANT_TYPE = "grant_type";
