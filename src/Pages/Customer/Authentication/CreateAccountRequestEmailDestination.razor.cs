@@ -130,7 +130,7 @@ namespace VelraTo.Client.Pages.Customer.Authentication
             // An empty or non-GUID uid gives null, so the page goes straight to the failure panel
             // without calling the service.
             userAccountRequestId = string.IsNullOrWhiteSpace(userAccountRequestIdStr) || (!Guid.TryParse(userAccountRequestIdStr, out Guid id)) ?
-                                        (Guid?)null :
+                                        null :
                                         id;
 
             // if the user account request id is missing then it's no point continuing
@@ -177,7 +177,7 @@ namespace VelraTo.Client.Pages.Customer.Authentication
             {
                 // Reached when uid was missing or invalid on load, which is also why the failure
                 // panel with this button is visible.
-                _errorMessage = $"Missing registration id.  Can't re-send.";
+                _errorMessage = "Missing registration id.  Can't re-send.";
                 StateHasChanged();
                 return;
             }
